@@ -433,6 +433,7 @@ namespace Debugging
             RegisterCommand("help", Help, "Gets the description of a command.", HelpArgs);
             RegisterCommand("set", SetOption, "Sets the value of an option. Useage: set [option] [value]", SetOptionHelp);
             RegisterCommand("get", GetOption, "Gets the value of an option. Useage: get [option]", GetOptionHelp);
+            RegisterCommand("commands", ListCommands, "Lists every command.");
         }
 
         private static void Help(string[] args)
@@ -446,6 +447,12 @@ namespace Debugging
                 else
                     Write("Command not recognised. Type \"commands\" to view all commands.");
             }
+        }
+
+        private static void ListCommands(string[] args)
+        {
+            foreach (string name in commands.Keys)
+                Write(name);
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Storage;
 
 using ParallelTasks;
 
@@ -36,6 +35,7 @@ namespace Test
 			Debugging.Commands.Initialise( this );
 			Debugging.Commands.RegisterCommand( "tasked.for", ForLoop, "Tests the Tasked.For loop. tasked.for [numIterations]" );
 			Debugging.Commands.RegisterCommand( "task", Task, "Tests the task runtime" );
+			TaskRuntime.Initialize();
 
 			base.Initialize();
 		}
