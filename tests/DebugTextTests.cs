@@ -25,21 +25,36 @@ namespace Tests
                 base.Initialize();
             }
 
+            protected override void Update(GameTime gameTime)
+            {
+                Commands.Update();
+            }
+
             protected override void Draw(GameTime gameTime)
             {
+                // W is 1 - z, so the label at z 2 lies behind the camera and is not drawn.
                 DebugText.Write3D("label", Color.White, 1.0f, new Vector3(0.5f, 0, 0));
-                DebugText.Draw(new Matrix { M11 = 1, M22 = 1, M33 = 1, M44 = 1 });
+                DebugText.Write3D("behind", Color.White, 1.0f, new Vector3(0, 0, 2));
+                DebugText.Draw(new Matrix { M11 = 1, M22 = 1, M33 = 1, M34 = -1, M44 = 1 });
             }
         }
 
+        /// <summary>
+        /// A label written while its flag is off is dropped, so turning the flag on again draws
+        /// only this frame's label. ` opens the console where an earlier run left it closed.
+        /// </summary>
         [Theory]
-        [InlineData(null, "status\nlabel")]
-        [InlineData("3DDebugTextEnabled", "status")]
-        [InlineData("DebugTextEnabled", "")]
-        public void DrawsTheStatusLinesAndLabelsThatAreEnabled(string disabled, string screen)
+        [InlineData(null, "\n", "status\nlabel")]
+        [InlineData("3DDebugTextEnabled", "\n", "status")]
+        [InlineData("DebugTextEnabled", "\n", "")]
+        [InlineData(null, "`set 3ddebugtextenabled no\nset 3ddebugtextenabled yes\n", "status\nlabel")]
+        [InlineData(null, "`set debugtextenabled no\nset debugtextenabled yes\n", "status\nlabel")]
+        public void DrawsTheStatusLinesAndLabelsThatAreEnabled(string disabled, string input, string screen)
         {
             List<string> debug;
-            Assert.Equal(screen, Play.Run(new TextGame(disabled), "\n", out debug));
+            if (Commands.Vars != null && Commands.IsActive && input.StartsWith("`"))
+                input = input.Substring(1);
+            Assert.Equal(screen, Play.Run(new TextGame(disabled), input, out debug));
             if (disabled == null)
             {
                 // The status window sits at a twentieth of the 800x600 screen.

@@ -415,12 +415,18 @@ namespace Debugging
                 Action<string[]> perform = commands[args[0]].Delegate;
                 // The caller must hold syncLock, taken in Update, or Exit throws. The delegate
                 // runs unlocked, so other threads may use the console meanwhile. The lock is taken
-                // again before input is reset.
+                // again before input is reset, or before a handler's exception leaves.
                 Monitor.Exit(syncLock);
                 // Handlers receive the whole split line, command name included, so their arguments
                 // start at args[1].
-                perform(args);
-                Monitor.Enter(syncLock);
+                try
+                {
+                    perform(args);
+                }
+                finally
+                {
+                    Monitor.Enter(syncLock);
+                }
             }
             else
                 Write("Command not recognised. Type \"commands\" to view all commands.");

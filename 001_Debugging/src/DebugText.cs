@@ -57,8 +57,8 @@ namespace Debugging
         }
         
         /// <summary>
-        /// The queue is emptied only when Draw3D gets past both enable checks, so callers add
-        /// labels again every frame.
+        /// Draw empties the queue each frame, drawn or not, so callers add labels again every
+        /// frame.
         /// </summary>
         public static void Write3D(string text, Color colour, float scale, Vector3 position)
         {
@@ -69,7 +69,11 @@ namespace Debugging
         {
             // One flag gates both the status lines and the 3D labels. A single Begin/End batches
             // both.
-            if (!Commands.Vars["DebugTextEnabled"]) return;
+            if (!Commands.Vars["DebugTextEnabled"])
+            {
+                text3D.Clear();
+                return;
+            }
             spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
             Draw3D(viewProjection);
             Draw2D();
@@ -83,12 +87,18 @@ namespace Debugging
         
         private static void Draw3D(Matrix viewProjection)
         {
-            if (!Commands.Vars["3DDebugTextEnabled"]) return;
+            if (!Commands.Vars["3DDebugTextEnabled"])
+            {
+                text3D.Clear();
+                return;
+            }
             for (int i = 0; i < text3D.Count; i++)
             {
                 Vector4 pos = new Vector4(text3D[i].Position, 1.0f);
 
                 Vector4.Transform(ref pos, ref viewProjection, out pos);
+                // A label behind the camera, with W zero or less, is not drawn.
+                if (pos.W <= 0) continue;
 
                 // This divides by W, then maps clip space -1..1 to 0..1. Y is flipped because
                 // screen Y grows downward. For example, x/w = 0.5 gives 0.75, which is 960 on a
