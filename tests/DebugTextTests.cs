@@ -41,7 +41,7 @@ namespace Tests
 
         /// <summary>
         /// A label written while its flag is off is dropped, so turning the flag on again draws
-        /// only this frame's label. ` opens the console where an earlier run left it closed.
+        /// only this frame's label.
         /// </summary>
         [Theory]
         [InlineData(null, "\n", "status\nlabel")]
@@ -52,8 +52,6 @@ namespace Tests
         public void DrawsTheStatusLinesAndLabelsThatAreEnabled(string disabled, string input, string screen)
         {
             List<string> debug;
-            if (Commands.Vars != null && Commands.IsActive && input.StartsWith("`"))
-                input = input.Substring(1);
             Assert.Equal(screen, Play.Run(new TextGame(disabled), input, out debug));
             if (disabled == null)
             {

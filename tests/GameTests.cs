@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Debugging;
 using Xunit;
 
 namespace Tests
@@ -7,13 +6,10 @@ namespace Tests
     public class GameTests
     {
         /// <summary>
-        /// The input opens the console with ` as it starts. Commands keeps the console open from
-        /// an earlier run, so the key is typed then only where that left it closed.
+        /// The input opens the console with ` as it starts.
         /// </summary>
         static string Run(string input, out List<string> debug)
         {
-            if (Commands.Vars != null && Commands.IsActive)
-                input = input.Substring(1);
             return Play.Run(new Test.Game1(), input, out debug);
         }
 

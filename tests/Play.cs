@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using Debugging;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -32,10 +33,13 @@ namespace Tests
 
         /// <summary>
         /// Returns the last screen written to standard output; debug gets the lines written on
-        /// Debug meanwhile.
+        /// Debug meanwhile. Commands keeps the console open from an earlier run, so an input that
+        /// opens it with ` types the key only where that run left it closed.
         /// </summary>
         public static string Run(Game game, string input, out List<string> debug)
         {
+            if (Commands.Vars != null && Commands.IsActive && input.StartsWith("`"))
+                input = input.Substring(1);
             TextReader standardIn = Console.In;
             TextWriter standardOut = Console.Out;
             StringWriter output = new StringWriter();
