@@ -99,7 +99,7 @@ namespace Debugging
             // This is a 1x1 black pixel at alpha 191 of 255, stretched to form the translucent
             // backing.
             background = new Texture2D(game.GraphicsDevice, 1, 1, 1, TextureUsage.None, SurfaceFormat.Color);
-            background.SetData(new Color[]{ new Color(0, 0, 0, (byte)191)});
+            background.SetData(new Color[]{ new Color(0, 0, 0, 191)});
             
             helpList = new List<string>();
 
@@ -336,11 +336,9 @@ namespace Debugging
 
         private static bool SpecialCase(Keys key)
         {
-            int k = (int)key;
-            // Keys values 65–90 are A to Z and 48–57 are D0 to D9. This list must match what
-            // KeyToChar maps, or a key yields a space.
-            if (k >= 65 && k <= 90
-            || k >= 48 && k <= 57 || key == Keys.Space || key == Keys.OemTilde || key == Keys.OemMinus || key == Keys.OemPipe || key == Keys.OemOpenBrackets || key == Keys.OemCloseBrackets
+            // This list must match what KeyToChar maps, or a key yields a space.
+            if (key >= Keys.A && key <= Keys.Z
+            || key >= Keys.D0 && key <= Keys.D9 || key == Keys.Space || key == Keys.OemTilde || key == Keys.OemMinus || key == Keys.OemPipe || key == Keys.OemOpenBrackets || key == Keys.OemCloseBrackets
             || key == Keys.OemSemicolon || key == Keys.OemQuotes || key == Keys.OemComma || key == Keys.OemPeriod || key == Keys.OemQuestion || key == Keys.OemPlus)
                 return false;
             
@@ -359,18 +357,17 @@ namespace Debugging
             // layout.
             char c = ' ';
 
-            int k = (int)key;
-            if (k >= 65 && k <= 90)
+            if (key >= Keys.A && key <= Keys.Z)
             {
                 if (shiftPressed)
                     c = key.ToString()[0];
                 else
                     c = key.ToString().ToLower()[0];
             }
-            else if (k >= 48 && k <= 57 && !shiftPressed)
+            else if (key >= Keys.D0 && key <= Keys.D9 && !shiftPressed)
             {
-                // For example, D7 is 55, giving '0' + 7 = '7'.
-                c = (char)((int)'0' + (k - 48));
+                // For example, D7 gives '0' + 7 = '7'.
+                c = (char)('0' + (key - Keys.D0));
             }
 
             else if (key == Keys.D1 && shiftPressed) c = '!';
